@@ -7,7 +7,7 @@ using UnityEngine;
 public class WrogA : MonoBehaviour {
 
 public Hero hero;
-public GUI_gra gui;
+public GameGui gui;
 
 public Vector3 v;
 public float speed;

@@ -6,7 +6,7 @@ using UnityEngine;
 public class WrogB : MonoBehaviour {
 
 public Hero hero;
-public GUI_gra gui;
+public GameGui gui;
 
 public Vector3 v;
 public float speed;
