@@ -145,7 +145,7 @@ if (czasKonania>=czasKonaniaMax)
 
 if (!skonal)
 	{
-	transform.Translate(transform.forward * speed * Time.deltaTime);	 
+	transform.Translate(transform.forward * speed * Time.deltaTime, Space.World);	 
 	// Turn step is 0.01 to 0.03 radians times speed per frame; after a hit speed is divided by 10,
 	// so turning slows too.
 	Vector3 ndir = Vector3.RotateTowards(transform.forward, dir, Random.Range(0.01f, 0.03f)*speed, 0);

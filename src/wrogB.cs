@@ -130,7 +130,7 @@ if (czasKonania>=czasKonaniaMax)
 
 if (!skonal)
 	{
-	transform.Translate(transform.forward * speed * Time.deltaTime);	 
+	transform.Translate(transform.forward * speed * Time.deltaTime, Space.World);	 
 	// Turn rate scales with speed, which drops to a tenth after a hit.
 	Vector3 ndir = Vector3.RotateTowards(transform.forward, dir, Random.Range(0.01f, 0.03f)*speed, 0);
 	ndir = new Vector3(ndir.x,0,ndir.z);

@@ -193,7 +193,7 @@ if (czasKonania>=czasKonaniaMax)
 
 if (!skonal)
 	{
-	transform.Translate(transform.forward * speed * Time.deltaTime);	 
+	transform.Translate(transform.forward * speed * Time.deltaTime, Space.World);	 
 	// No y flattening here, unlike WrogA and WrogB; dir has y of 0 anyway.
 	Vector3 ndir = Vector3.RotateTowards(transform.forward, dir, Random.Range(0.01f, 0.02f)*speed, 0);
 	transform.rotation = Quaternion.LookRotation(ndir);
