@@ -36,8 +36,7 @@ public class MainMenuGui : MonoBehaviour {
 		if(Input.GetKeyDown(KeyCode.Escape))
 		{
 			
-			// Stores the z position, then waits 0.5 s before quitting.
-			PlayerPrefs.SetFloat("ostatniaPos",transform.position.z);
+			// Waits 0.5 s before quitting; the hero's saved position is left as it is.
 			StartCoroutine(Quit());
 		}
 	}
