@@ -38,6 +38,9 @@ public class Combiner : MonoBehaviour {
 			renderer.material = mr.material;
 			mr.enabled = false;
         }
+        // Drops the slots left empty by destroyed filters, and the mesh combined last frame.
+        System.Array.Resize(ref combine, meshFilters.Count);
+        Destroy(transform.GetComponent<MeshFilter>().mesh);
         transform.GetComponent<MeshFilter>().mesh = new Mesh();
 		transform.GetComponent<MeshFilter>().mesh.CombineMeshes(combine);
 		transform.gameObject.active = true;

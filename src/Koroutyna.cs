@@ -44,6 +44,8 @@ public class Koroutyna : MonoBehaviour {
             elapsedTime += Time.deltaTime;
             yield return null;
         }
+        // The last step may fall short of czas, so the end is set outright.
+        obj.transform.position = end;
         Destroy(gameObject);
     }
 

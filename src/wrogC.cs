@@ -133,6 +133,7 @@ if (hero.fpsCounter.fps<20)
 	transform.parent = hero.kontener.transform;
 	wrogCcien.transform.parent = hero.kontener.transform;
 	gameObject.SetActive(false);
+	wrogCcien.gameObject.SetActive(false);
 	debug.text = "1 wrog opuszczony fps:"+hero.fpsCounter.fps;
 	return;
 	}

@@ -233,9 +233,11 @@ public class JobTests {
 		Play.Start("gra", 30);
 		Combiner combiner = Play.All<Combiner>().Single();
 		Host.Frame();
-		Assert.Equal(40, combiner.GetComponent<MeshFilter>().mesh.vertices.Length);
+		Mesh first = combiner.GetComponent<MeshFilter>().mesh;
+		Assert.Equal(40, first.vertices.Length);
 		Assert.All(combiner.meshFilters, f => Assert.False(f.renderer.enabled));
 		Host.Frame();
+		Assert.True(first == null);
 		Assert.Equal(8, combiner.meshFilters.Count);
 		Assert.Equal(32, combiner.GetComponent<MeshFilter>().mesh.vertices.Length);
 	}
@@ -279,9 +281,12 @@ public class JobTests {
 		Hero hero = Play.Hero;
 		Host.Frame();
 		WrogA enemy = Play.All<WrogA>().First();
+		WrogC flying = Play.All<WrogC>().First();
 		Play.Place(enemy, 5);
+		Play.Place(flying, 5);
 		Host.Frame();
 		Assert.False(enemy.gameObject.activeSelf);
+		Assert.False(flying.wrogCcien.activeSelf);
 		Assert.Equal("1 wrog opuszczony fps:0", hero.debug.text);
 		Play.Do("wait 1");
 		Assert.Equal(60, hero.fpsCounter.fps, 0);

@@ -50,10 +50,11 @@ namespace UnityEngine {
 		public Mesh sharedMesh;
 		[NonSerialized] bool own;
 
-		/// The first read gives this filter its own copy of the shared mesh.
+		/// The first read gives this filter its own copy of the shared mesh, or a new mesh if it has none.
 		public Mesh mesh {
 			get {
-				if (!own && sharedMesh != null) sharedMesh = sharedMesh.Copy();
+				if (sharedMesh == null) sharedMesh = new Mesh();
+				else if (!own) sharedMesh = sharedMesh.Copy();
 				own = true;
 				return sharedMesh;
 			}

@@ -256,7 +256,7 @@ namespace UnityEngine {
 				c.gameObject.components.Remove(c);
 				return;
 			}
-			var g = (GameObject)o;
+			if (o is not GameObject g) return;
 			foreach (Transform child in g.transform.children.ToList()) Kill(child.gameObject);
 			g.transform.parentTransform?.children.Remove(g.transform);
 			foreach (Component part in g.components) part.destroyed = true;
