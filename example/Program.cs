@@ -69,11 +69,14 @@ public static class Program {
 		foreach (GUITexture t in Object.FindObjectsOfType(typeof(GUITexture))) Console.WriteLine($"  texture [{t.texture.name}]");
 		foreach (Hero hero in Object.FindObjectsOfType(typeof(Hero)))
 			Console.WriteLine($"  hero z {hero.transform.position.z:0.00}, level {hero.level}, points {hero.GuiGame.punkty}" + (hero.skonal ? ", dead" : ""));
-		foreach (MonoBehaviour e in Object.FindObjectsOfType(typeof(MonoBehaviour)).Where(m => m is WrogA || m is WrogB || m is WrogC || m is WrogE))
+		foreach (MonoBehaviour e in Enemies())
 			Console.WriteLine($"  {e.GetType().Name} at {Show(e.transform.position)}" + (!e.GetComponent<Collider>().enabled ? ", dead" : ((dynamic)e).uspiony ? ", asleep" : ""));
 		foreach (Strzala s in Object.FindObjectsOfType(typeof(Strzala)))
 			Console.WriteLine($"  arrow at {Show(s.transform.position)}" + (s.zatrzymana ? ", stopped" : ""));
 	}
+
+	/// The active enemies of every kind.
+	public static MonoBehaviour[] Enemies() => Object.FindObjectsOfType(typeof(MonoBehaviour)).Cast<MonoBehaviour>().Where(m => m is WrogA || m is WrogB || m is WrogC || m is WrogE).ToArray();
 
 	static string Show(Vector3 v) => $"{v.x:0.0},{v.y:0.0},{v.z:0.0}";
 }

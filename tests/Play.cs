@@ -18,7 +18,7 @@ static class Play {
 	public static void Do(string command) => Program.Command(command);
 	public static T[] All<T>() where T : Object => Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
 	public static Hero Hero => All<Hero>().Single();
-	public static MonoBehaviour[] Enemies => All<MonoBehaviour>().Where(m => m is WrogA || m is WrogB || m is WrogC || m is WrogE).ToArray();
+	public static MonoBehaviour[] Enemies => Program.Enemies();
 	public static string[] Labels => Host.Buttons.Select(b => b.label).ToArray();
 
 	public static void Place(Component c, float ahead) {
