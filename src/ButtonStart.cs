@@ -12,8 +12,8 @@ public class ButtonStart : MonoBehaviour {
 	void Start () {
 		ScreenWidth = Screen.width;
 		ScreenHeight = Screen.height;
-		WidthScale = (float) ScreenWidth / (float) ReferenceWidth;
-		HeightScale = (float) ScreenHeight / (float) ReferenceHeight;
+		WidthScale = (float) ScreenWidth / ReferenceWidth;
+		HeightScale = (float) ScreenHeight / ReferenceHeight;
 		// Smaller ratio keeps the aspect ratio. Example: 600x1920 gives min(0.5, 1) = 0.5.
 		Scale = Mathf.Min(WidthScale, HeightScale);
 	}
@@ -30,11 +30,11 @@ public class ButtonStart : MonoBehaviour {
 
 	void OnMouseEnter() {
         // Needs a GUITexture component on this object.
-        guiTexture.texture = (Texture)hoverTex;
+        guiTexture.texture = hoverTex;
 	}
 
 	void OnMouseExit() {
-        guiTexture.texture = (Texture)normalTex;
+        guiTexture.texture = normalTex;
 	}
 
 	void OnMouseDown() {

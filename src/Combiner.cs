@@ -5,7 +5,6 @@ public class Combiner : MonoBehaviour {
     public List<MeshFilter> meshFilters;
 
     void Awake() {
-        List<MeshFilter> filters = new List<MeshFilter>();
     }
 
     // Use this for initialization

@@ -79,7 +79,7 @@ public class Hero : MonoBehaviour {
             trup.transform.position = new Vector3(trup.transform.position.x, trup.transform.position.y, pozycjaPomiesczenia);
             // Example: saved 300 with length 130 puts the hero at 290, level (290/130)+1 = 3, and
             // terrain at 260.
-            level = (int) ((((pozycjaPomiesczenia - 10)) / dlugoscTerenu)) + 1;
+            level = (int) ((pozycjaPomiesczenia - 10) / dlugoscTerenu) + 1;
             if (level > 1) {
                 teren.transform.position = new Vector3(teren.transform.position.x, teren.transform.position.y, (level - 1) * dlugoscTerenu);
             }
@@ -102,7 +102,7 @@ public class Hero : MonoBehaviour {
             UniRate.Instance.LogEvent(true);
             debug.text = "LEVEL " + level;
             // Uses level before the increment below.
-            teren.transform.position = new Vector3(teren.transform.position.x, teren.transform.position.y, (dlugoscTerenu) * level);
+            teren.transform.position = new Vector3(teren.transform.position.x, teren.transform.position.y, dlugoscTerenu * level);
 
             level++;
 

@@ -29,7 +29,7 @@ public class Koroutyna : MonoBehaviour {
         StartCoroutine(AnimujDo());
     }
 
-    public System.Collections.IEnumerator AnimujDo() {
+    public IEnumerator AnimujDo() {
         elapsedTime = 0;
         while(elapsedTime <= czas) {
             

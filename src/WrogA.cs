@@ -60,7 +60,7 @@ zwroty[5] = 15;
 zwrot=0;
 
 pemitter = gameObject.GetComponent<ParticleEmitter>();
-animatedTexture = ((AnimatedTextureUV)GetComponent("AnimatedTextureUV"));
+animatedTexture = (AnimatedTextureUV)GetComponent("AnimatedTextureUV");
 animatedTexture.fps = 0;
 // Needs at least two AudioSources on the object: index 0 is the ambient sound, index 1 the hit
 // sound.
@@ -98,7 +98,7 @@ if (skonal || uspiony) if (transform.position.z < sprzatacz.transform.position.z
 if (uspiony)
 {
 // Wakes when less than 12 units ahead in z; until then the whole update is skipped.
-if ( ((transform.position.z-hero.transform.position.z)) < 12) uspiony = false;
+if (transform.position.z-hero.transform.position.z < 12) uspiony = false;
 else return;
 // Under 20 fps a freshly woken enemy is dropped instead of spawned, to shed load.
 if (hero.fpsCounter.fps<20)

@@ -54,7 +54,7 @@ zwroty[2] = 9;
 zwrot=0;
 
 pemitter = gameObject.GetComponent<ParticleEmitter>();
-animatedTexture = ((AnimatedTextureUV)GetComponent("AnimatedTextureUV"));
+animatedTexture = (AnimatedTextureUV)GetComponent("AnimatedTextureUV");
 animatedTexture.fps = 0;
 // Needs two AudioSources: index 0 ambient, index 1 hit sound.
 AudioSource[] audios = GetComponents<AudioSource>();
@@ -86,7 +86,7 @@ if (skonal || uspiony) if (transform.position.z < sprzatacz.transform.position.z
 if (uspiony)
 {
 // Wakes when less than 12 units ahead in z; otherwise nothing else runs this frame.
-if ( ((transform.position.z-hero.transform.position.z)) < 12) uspiony = false;
+if (transform.position.z-hero.transform.position.z < 12) uspiony = false;
 else return;
 // Below 20 fps a waking enemy is discarded rather than spawned.
 if (hero.fpsCounter.fps<20)

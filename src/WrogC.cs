@@ -82,7 +82,7 @@ speed = 3.3f+Random.Range(-1.0f,1.0f);
 target = new Vector3(zwroty[zwrot].x + hero.transform.position.x, transform.position.y , zwroty[zwrot].z + hero.transform.position.z);
 dir = new Vector3((target.x-transform.position.x)/10, 0, (target.z-transform.position.z)/10);
 pemitter = gameObject.GetComponent<ParticleEmitter>();
-animatedTexture = ((AnimatedTextureUV)GetComponent("AnimatedTextureUV"));
+animatedTexture = (AnimatedTextureUV)GetComponent("AnimatedTextureUV");
 animatedTexture.fps = 0;
 AudioSource[] audios = GetComponents<AudioSource>();
 aodglosy = audios[0];
@@ -126,7 +126,7 @@ if (skonal || uspiony) if (transform.position.z < sprzatacz.transform.position.z
 	}
 if (uspiony)
 {
-if ( ((transform.position.z-hero.transform.position.z)) < 12) uspiony = false;
+if (transform.position.z-hero.transform.position.z < 12) uspiony = false;
 else return;
 if (hero.fpsCounter.fps<20)
 	{

@@ -84,7 +84,7 @@ public class WrogE : MonoBehaviour
 		// pokolenie is 1 here, so speed falls between 1.5 and 3.5.
 		speed = 1.5f+pokolenie+Random.Range(-1f,+1f);
 
-		animatedTexture = (AnimatedTextureUV)(this.GetComponent("AnimatedTextureUV"));
+		animatedTexture = (AnimatedTextureUV)this.GetComponent("AnimatedTextureUV");
 		animatedTexture.fps = 0;
 
 		// Needs at least two AudioSources: the first is the walking sound, the second the death
