@@ -47,7 +47,7 @@ dir = (hero.gameObject.transform.position - transform.position)/10;
 
 zwrotyCount = 3;
 // Turns at 3, 6 and 9 seconds; from 9 seconds on it steers at the player every frame.
-zwroty = new float[3];
+zwroty = new float[zwrotyCount];
 zwroty[0] = 3;
 zwroty[1] = 6;
 zwroty[2] = 9;
