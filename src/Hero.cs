@@ -65,21 +65,21 @@ public class Hero : MonoBehaviour {
         dlugoscTerenu = 130;
         bool skip = false;
         if (PlayerPrefs.GetInt("resume") == 1 || skip) {
-            float pozycjaPomiesczenia = PlayerPrefs.GetFloat("ostatniaPos");
+            float zapisanaPozycja = PlayerPrefs.GetFloat("ostatniaPos");
             if (skip) {
-                pozycjaPomiesczenia = 225f;
+                zapisanaPozycja = 225f;
             }
-            debug.text = "RESUME - POPRZEDNIA POZYCJA: " + pozycjaPomiesczenia;
+            debug.text = "RESUME - POPRZEDNIA POZYCJA: " + zapisanaPozycja;
 
             // Clamped so the hero, placed 10 units back, never starts below z 0.
-            if (pozycjaPomiesczenia < 10) {
-                pozycjaPomiesczenia = 10;
+            if (zapisanaPozycja < 10) {
+                zapisanaPozycja = 10;
             }
-            transform.position = new Vector3(transform.position.x, transform.position.y, pozycjaPomiesczenia - 10);
-            trup.transform.position = new Vector3(trup.transform.position.x, trup.transform.position.y, pozycjaPomiesczenia);
+            transform.position = new Vector3(transform.position.x, transform.position.y, zapisanaPozycja - 10);
+            trup.transform.position = new Vector3(trup.transform.position.x, trup.transform.position.y, zapisanaPozycja);
             // Example: saved 300 with length 130 puts the hero at 290, level (290/130)+1 = 3, and
             // terrain at 260.
-            level = (int) ((pozycjaPomiesczenia - 10) / dlugoscTerenu) + 1;
+            level = (int) ((zapisanaPozycja - 10) / dlugoscTerenu) + 1;
             if (level > 1) {
                 teren.transform.position = new Vector3(teren.transform.position.x, teren.transform.position.y, (level - 1) * dlugoscTerenu);
             }
@@ -256,15 +256,15 @@ public class Hero : MonoBehaviour {
         Vector3 offset = p + new Vector3(0, 1, 0);
         for (int i = 0; i < 10; i++) {
 
-            Vector3 pos = new Vector3(Random.Range(-range, range), 0, Random.Range(-range, range));
-            pemitter.Emit(offset, pos, 2.2f, 1f, Color.yellow);
+            Vector3 velocity = new Vector3(Random.Range(-range, range), 0, Random.Range(-range, range));
+            pemitter.Emit(offset, velocity, 2.2f, 1f, Color.yellow);
         }
         
         offset = p + new Vector3(0, -0.2f, 0);
         for (int i = 0; i < 20; i++) {
 
-            Vector3 pos = new Vector3(Random.Range(-range, range), 0, Random.Range(-range, range));
-            pemitter.Emit(offset, pos, 0.2f, 20f, Color.yellow);
+            Vector3 velocity = new Vector3(Random.Range(-range, range), 0, Random.Range(-range, range));
+            pemitter.Emit(offset, velocity, 0.2f, 20f, Color.yellow);
         }
     }
 }
