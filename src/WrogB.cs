@@ -201,18 +201,18 @@ wrogCollider.isTrigger = false;
 public void Krew(Vector3 p)
 {
 if (hero.fpsCounter.fps<25) return;
-float posx = 0.15f;
+float range = 0.15f;
 Vector3 position = p + new Vector3(0,1,0);
 for (int i=0;i<10;i++)
 	{
-	Vector3 forcec = new Vector3(Random.Range(-posx,posx), 0, Random.Range(-posx,posx));
-	pemitter.Emit(position , forcec , 0.2f, 1, Color.yellow);
+	Vector3 velocity = new Vector3(Random.Range(-range,range), 0, Random.Range(-range,range));
+	pemitter.Emit(position , velocity , 0.2f, 1, Color.yellow);
 	}
 position = p + new Vector3(0,-1,0);
 for (int i=0;i<10;i++)
 	{
-	Vector3 forcec = new Vector3(Random.Range(-posx,posx), 0, Random.Range(-posx,posx));
-	pemitter.Emit(position , forcec , 0.2f, 10f, Color.yellow);
+	Vector3 velocity = new Vector3(Random.Range(-range,range), 0, Random.Range(-range,range));
+	pemitter.Emit(position , velocity , 0.2f, 10f, Color.yellow);
 	}
 }
 }

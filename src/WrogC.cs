@@ -108,8 +108,8 @@ void Start()
 dostal = false;
 skonal=false;
 life=0;
-Vector3  pos = Vector3.RotateTowards(transform.forward, Vector3.forward, 5, 0);
-transform.rotation = Quaternion.LookRotation(pos);
+Vector3 ndir = Vector3.RotateTowards(transform.forward, Vector3.forward, 5, 0);
+transform.rotation = Quaternion.LookRotation(ndir);
 aodglosy.mute = false;
 }
 
@@ -267,12 +267,12 @@ wrogCollider.isTrigger = false;
 public void Krew1(Vector3 p)
 {
 if (hero.fpsCounter.fps<25) return;
-float posx = 0.25f;
+float range = 0.25f;
 Vector3 position = p + new Vector3(0,1,0);
 for (int i=0;i<1;i++)
 	{
-	Vector3 forcec = new Vector3(Random.Range(-posx,posx), 0, Random.Range(-posx,posx));
-	pemitter.Emit(position , forcec , 0.2f, 1, Color.yellow);
+	Vector3 velocity = new Vector3(Random.Range(-range,range), 0, Random.Range(-range,range));
+	pemitter.Emit(position , velocity , 0.2f, 1, Color.yellow);
 	}
 }
 /// <summary>
@@ -281,12 +281,12 @@ for (int i=0;i<1;i++)
 public void Krew2(Vector3 p)
 {
 if (hero.fpsCounter.fps<25) return;
-float posx = 0.15f;
+float range = 0.15f;
 Vector3 position = p + new Vector3(0,-0.2f,0);
 for (int i=0;i<10;i++)
 	{
-	Vector3 forcec = new Vector3(Random.Range(-posx,posx), 0, Random.Range(-posx,posx));
-	pemitter.Emit(position , forcec , 0.2f, 10, Color.yellow);
+	Vector3 velocity = new Vector3(Random.Range(-range,range), 0, Random.Range(-range,range));
+	pemitter.Emit(position , velocity , 0.2f, 10, Color.yellow);
 	}
 }
 }

@@ -330,14 +330,14 @@ public class WrogE : MonoBehaviour
 			return;
 		}
 		
-		float rr = 0.25f;
+		float range = 0.25f;
 		
 		Vector3 spawn = p+new Vector3(0,0.2f,0);
 		
 		for(int i = 0; i < 1; ++i) {
-			Vector3 speed = new Vector3(Random.Range(-rr,+rr),0,Random.Range(-rr,+rr));
+			Vector3 velocity = new Vector3(Random.Range(-range,+range),0,Random.Range(-range,+range));
 			
-			pemitter.Emit(spawn, speed, 0.2f, 1, Color.yellow);
+			pemitter.Emit(spawn, velocity, 0.2f, 1, Color.yellow);
 		}
 	}
 	
@@ -347,14 +347,14 @@ public class WrogE : MonoBehaviour
 			return;
 		}
 		
-		float rr = 0.15f;
+		float range = 0.15f;
 		
 		Vector3 spawn = p+new Vector3(0,-0.2f,0);
 		
 		for(int i = 0; i < 10; ++i) {
-			Vector3 speed = new Vector3(Random.Range(-rr,+rr),0,Random.Range(-rr,+rr));
+			Vector3 velocity = new Vector3(Random.Range(-range,+range),0,Random.Range(-range,+range));
 			
-			pemitter.Emit(spawn, speed, 0.2f, 10, Color.yellow);
+			pemitter.Emit(spawn, velocity, 0.2f, 10, Color.yellow);
 		}
 	}
 	
@@ -364,14 +364,14 @@ public class WrogE : MonoBehaviour
 			return;
 		}
 		
-		float rr = 1.15f;
+		float range = 1.15f;
 		
 		Vector3 spawn = p+new Vector3(Random.Range(-1f,+1f),-0.2f,Random.Range(-0.5f,+0.5f));
 		
 		for(int i = 0; i < 20; ++i) {
-			Vector3 speed = new Vector3(Random.Range(-rr,+rr),0,Random.Range(-rr,+rr));
+			Vector3 velocity = new Vector3(Random.Range(-range,+range),0,Random.Range(-range,+range));
 			
-			pemitter.Emit(spawn, speed/2, 0.05f, 1, Color.yellow);
+			pemitter.Emit(spawn, velocity/2, 0.05f, 1, Color.yellow);
 		}
 	}
 	
@@ -381,14 +381,14 @@ public class WrogE : MonoBehaviour
 			return;
 		}
 		
-		float rr = 1.5f;
+		float range = 1.5f;
 		
 		Vector3 spawn = p+new Vector3(Random.Range(-1f,+1f),-0.2f,Random.Range(-0.5f,+0.5f));
 		
 		for(int i = 0; i < 30; ++i) {
-			Vector3 speed = new Vector3(Random.Range(-rr,+rr),0,Random.Range(-rr,+rr));
+			Vector3 velocity = new Vector3(Random.Range(-range,+range),0,Random.Range(-range,+range));
 			
-			pemitter.Emit(spawn, speed/4, 0.1f, 2, Color.yellow);
+			pemitter.Emit(spawn, velocity/4, 0.1f, 2, Color.yellow);
 		}
 	}
 }
